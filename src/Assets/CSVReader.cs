@@ -29,7 +29,7 @@ public class CSVReader : MonoBehaviour {
     }
     StreamWriter sw;
     FileInfo fi = new FileInfo (Application.dataPath + "/Resources/" + FileName + ".csv");
-    sw = fi.AppendText();
+    sw = fi.CreateText();
     sw.WriteLine(outStr);
     sw.Flush();
     sw.Close();

@@ -23,7 +23,7 @@ public class StaffR_ButtonCtrl : MonoBehaviour
 
 	private Transform[] dnaTR = new Transform[4];
 
-	private string[] b_drivers=new string[]{
+	public static string[] b_drivers=new string[]{
 		"NAITOU HORIZON", "DOKUO", "PUGYA", "NAITOU YARUO", "SYOBON", "GEORGE NAGAOKA", "TSUN", "DADDY COOL",
 		"ARAMAKI SCARCINOV", "JINSEI OWATA", "YARANAIO",      "SYAKIN", "SUGIURA ROMANESQUE", "KUMAR", "NYUSO-KUN",
 		"NYUT", "CHINPOPPO", "WAKANNAINDESU", "WAKATTEMASU", "NISHIKAWA HORIZUN", "BOON-II", "OKOTOWARI SHIMASU",

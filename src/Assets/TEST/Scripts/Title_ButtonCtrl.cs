@@ -90,7 +90,7 @@ public class Title_ButtonCtrl : MonoBehaviour
 		}
 	}
 
-	public void DriverBan( bool savef ){
+	public static void DriverBan( bool savef ){
 		int i;
 		int cwgh = 0;
 		int emig = 0;
