@@ -75,15 +75,25 @@ public static class Program
 		return Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
 	}
 
+	// A CharParent's text, read back from its font chips; a character not in the font shows nothing.
+	public static string Text(CharParent cp)
+	{
+		string decode = Scenes.Decode(), s = "";
+		foreach (Transform c in cp.transform)
+		{
+			Sprite sp = c.GetComponent<SpriteRenderer>().sprite;
+			s += sp == null ? ' ' : decode[int.Parse(sp.name.Substring(5))];
+		}
+		return s;
+	}
+
 	// The screen: the texts, read back from their font chips, then the other sprites that show.
 	public static void Show()
 	{
 		Console.WriteLine("screen at frame " + Engine.frame + ":");
-		string decode = Scenes.Decode();
 		foreach (CharParent cp in UnityEngine.Object.FindObjectsOfType<CharParent>())
 		{
-			string s = "";
-			foreach (Transform c in cp.transform) s += decode[int.Parse(c.GetComponent<SpriteRenderer>().sprite.name.Substring(5))];
+			string s = Text(cp);
 			if (s.Trim() == "") continue;
 			Color c0 = cp.transform.GetChild(0).GetComponent<SpriteRenderer>().color;
 			string rgb = c0.r == 1f && c0.g == 1f && c0.b == 1f ? "" : "  (colour " + c0.r.ToString("0.00") + "," + c0.g.ToString("0.00") + "," + c0.b.ToString("0.00") + ")";

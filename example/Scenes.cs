@@ -156,17 +156,7 @@ public static class Scenes
 		case "game":
 		case "game2p":
 			bool two = name == "game2p";
-			for (int i = 0; i < (two ? 2 : 1); i++)
-			{
-				GameObject bg = Make(two ? "BGParent_Main" + i : "BGParent_Main", 0f, 0f);
-				bg.AddComponent<BGParent>();
-				if (i == 0) bg.AddComponent<Game_TimePlus>();
-				GameObject st = Chars(two ? "CharParent_State" + i : "CharParent_State", 0f, 0.4f).gameObject;
-				st.AddComponent<Game_StateDraw>();
-			}
-			Make("KartParent", 0f, 0f).AddComponent<Game_KartBorn>();
-			Make("ItemParent", 0f, 0f).AddComponent<Game_ItemBorn>();
-			Make("MiniMap", -1.76f, 0.72f).AddComponent<SpriteRenderer>();
+			// first, so that the scripts read this frame's buttons
 			GameObject g = Make("GameCtrl", 0f, 0f);
 			g.AddComponent<Game_CourseInit>().cmChr = Sprites("course_", 20);
 			g.AddComponent<Game_FieldScrl>();
@@ -179,6 +169,17 @@ public static class Scenes
 				b.layer = 8 + i;
 				gb.ckLM[i] = 1 << b.layer;
 			}
+			for (int i = 0; i < (two ? 2 : 1); i++)
+			{
+				GameObject bg = Make(two ? "BGParent_Main" + i : "BGParent_Main", 0f, 0f);
+				bg.AddComponent<BGParent>();
+				if (i == 0) bg.AddComponent<Game_TimePlus>();
+				GameObject st = Chars(two ? "CharParent_State" + i : "CharParent_State", 0f, 0.4f).gameObject;
+				st.AddComponent<Game_StateDraw>();
+			}
+			Make("KartParent", 0f, 0f).AddComponent<Game_KartBorn>();
+			Make("ItemParent", 0f, 0f).AddComponent<Game_ItemBorn>();
+			Make("MiniMap", -1.76f, 0.72f).AddComponent<SpriteRenderer>();
 			break;
 		case "cset":
 			Make("BGParent_Main", 0f, 0f).AddComponent<BGParent>();
