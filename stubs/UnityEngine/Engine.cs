@@ -27,7 +27,7 @@ namespace UnityEngine
 			Console.WriteLine("scene: " + name + (build(name) ? "" : " (not here)"));
 			foreach (GameObject g in objects.ToArray()) Awake(g);
 		}
-		// Also what a new game wants: an empty scene, nothing kept.
+		// An empty scene with nothing kept, for a new game.
 		public static void Clear()
 		{
 			foreach (GameObject g in objects.ToArray()) Kill(g);
