@@ -138,11 +138,7 @@ namespace UnityEngine
 		internal void Copy(Transform t) { localPosition = t.localPosition; localScale = t.localScale; rotz = t.rotz; }
 
 		float Rot { get { return rotz + (par == null ? 0f : par.Rot); } }
-		public Quaternion rotation
-		{
-			get { return Quaternion.Euler(new Vector3(0, 0, Rot)); }
-			set { rotz = value.z - (par == null ? 0f : par.Rot); }
-		}
+		public Quaternion rotation { set { rotz = value.z - (par == null ? 0f : par.Rot); } }
 		// A local point through this transform's scale, z rotation and position, then its parents'.
 		Vector3 Point(Vector3 v)
 		{
