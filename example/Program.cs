@@ -19,6 +19,7 @@ public static class Program
 			if (args[i] == "--touch") Input.touchSupported = true;
 		}
 		Engine.Load("title");
+		Engine.Frame();	// the title's first frame (its Start reads the saved data) comes before any input
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -89,12 +89,16 @@ public static class Scenes
 			sm.bgmSource[1] = s.AddComponent<AudioSource>();
 			sm.seSource = s.AddComponent<AudioSource>();
 		}
-		GameObject f = Make("Fade", 0f, 0f);
-		SpriteRenderer fsr = f.AddComponent<SpriteRenderer>();
-		fsr.sprite = new Sprite("fade");
-		fsr.color = new Color(0f, 0f, 0f, 1f);
-		fsr.sortingOrder = 200;
-		f.AddComponent<FadeChange>();
+		// no script of the course editor fades
+		if (name != "cset")
+		{
+			GameObject f = Make("Fade", 0f, 0f);
+			SpriteRenderer fsr = f.AddComponent<SpriteRenderer>();
+			fsr.sprite = new Sprite("fade");
+			fsr.color = new Color(0f, 0f, 0f, 1f);
+			fsr.sortingOrder = 200;
+			f.AddComponent<FadeChange>();
+		}
 		switch (name)
 		{
 		case "title":
@@ -179,7 +183,7 @@ public static class Scenes
 			}
 			Make("KartParent", 0f, 0f).AddComponent<Game_KartBorn>();
 			Make("ItemParent", 0f, 0f).AddComponent<Game_ItemBorn>();
-			Make("MiniMap", -1.76f, 0.72f).AddComponent<SpriteRenderer>();
+			Make("MiniMap", two ? -0.12f : -1.76f, 0.72f).AddComponent<SpriteRenderer>();
 			break;
 		case "cset":
 			Make("BGParent_Main", 0f, 0f).AddComponent<BGParent>();
