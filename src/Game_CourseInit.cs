@@ -167,7 +167,7 @@ public class Game_CourseInit : MonoBehaviour
 								int d;
 								do
 								{
-										d = Random.Range (0, 62);
+										d = Random.Range (0, 63);
 								}while (!dused [d]);
 								dused [d] = false;
 								Game_KartBorn.ktOB [im].GetComponent<Game_KartCtrl> ().ktpn = 2;

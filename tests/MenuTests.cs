@@ -101,10 +101,10 @@ public class MenuTests
 	{
 		Game.Start();
 		Game.Run("scene soundtest", "wait 1", "click Button_BPrev", "click Button_BPlay");
-		Assert.Equal("05", Game.Text("CharParent_BGMTrack"));
-		Assert.Contains("sound: bgm_4", Game.output.ToString());
+		Assert.Equal("06", Game.Text("CharParent_BGMTrack"));
+		Assert.Contains("sound: bgm_5", Game.output.ToString());
 		Game.Run("click Button_BNext", "click Button_BPlay");
-		Assert.Contains("sound: stop bgm_4", Game.output.ToString());
+		Assert.Contains("sound: stop bgm_5", Game.output.ToString());
 		Game.Run("click Button_SPrev", "click Button_SPlay");
 		Assert.Equal("16", Game.Text("CharParent_SETrack"));
 		Assert.Contains("sound: se_16", Game.output.ToString());

@@ -23,6 +23,12 @@ public class RaceTests
 		Game.Run("hold Accel 20");
 		Assert.True(Game.Kart(0).kty > 7 * 16f);
 		Assert.Equal(21, Game_TimePlus.time);
+		Game_KartCtrl cpu = Game.Kart(7);	// a CPU kart turned away from its next checkpoint at speed brakes
+		cpu.ktan = cpu.ktcpp + 180f;
+		cpu.ktac = 60f;
+		Game.Run("wait 1");
+		Assert.True(cpu.ktbtn[3]);
+		Assert.False(cpu.ktbtn[2]);
 		Game.Finishing(Game.Kart(0));
 		Game.Run("wait 3");
 		Assert.Equal("GOAL!", Game.Text("CharParent_State"));

@@ -56,8 +56,8 @@ public class BGParent : MonoBehaviour {
     cposy = cpos.y;
     this.transform.position = pos;
 
-    if((int)Mathf.Floor(cposx * 100) % 16 != (int)Mathf.Floor(pos.x * 100) % 16 ||
-       (int)Mathf.Floor(cposy * 100) % 16 != (int)Mathf.Floor(pos.y * 100) % 16){
+    if((int)Mathf.Floor(cposx * 100) != (int)Mathf.Floor(pos.x * 100) ||
+       (int)Mathf.Floor(cposy * 100) != (int)Mathf.Floor(pos.y * 100)){
       for(int i = 0; i < bgh; i++){
         for(int j = 0; j < bgw; j++){
           chposx = this.transform.position.x + j * 0.16f;

@@ -205,7 +205,7 @@ public class Game_KartCtrl : MonoBehaviour {
 							//稲妻
 							for(int i=0;i<Game_KartBorn.ktm;i++){
 								if(gameObject!=Game_KartBorn.ktOB[i]){
-									if(ktmtk<=0){	//★効果中ではなかったら
+									if(Game_KartBorn.ktOB[i].GetComponent<Game_KartCtrl>().ktmtk<=0){	//★効果中ではなかったら
 										//他のカートを止めてミニ化させる
 										Game_KartBorn.ktOB[i].GetComponent<Game_KartCtrl>().ktac=0;
 										Game_KartBorn.ktOB[i].GetComponent<Game_KartCtrl>().ktgr=0;
@@ -390,6 +390,9 @@ public class Game_KartCtrl : MonoBehaviour {
 				kttelp=72;
 				ktwhc=0;
 				ktwht=0;
+			}
+			if(ktwht>0){
+				ktwht--;
 			}
 			if(ktwhc>0 && ktwht<=0){	//穴床に落ちた回数をリセットさせる
 				ktwhc=0;
@@ -584,7 +587,7 @@ public class Game_KartCtrl : MonoBehaviour {
 			ktbtn[0]=false;
 			ktbtn[1]=false;
 		}
-		if(its<-60 && 60<=its && ktac>32){
+		if((its<-60 || 60<=its) && ktac>32){
 			ktbtn[2]=false;
 			ktbtn[3]=true;
 		}else{

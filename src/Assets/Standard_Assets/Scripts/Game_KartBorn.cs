@@ -47,14 +47,14 @@ public class Game_KartBorn : MonoBehaviour {
 			}
 			ktarr2[i] = ktarr[i];
 		}
-		System.Array.Sort( ktarr2 );
-		System.Array.Reverse( ktarr2 );
+		System.Array.Sort( ktarr2, 0, ktm );
+		System.Array.Reverse( ktarr2, 0, ktm );
 
 		for( i=0; i<ktm; i++ ){
 			for( j=0; j<ktm; j++ ){
 				if( ktarr[i] == ktarr2[j] ){
 					ktOB[i].GetComponent<Game_KartCtrl>().ktrank = j;
-					ktarr2[j] = -1;
+					ktarr2[j] = int.MinValue;
 					break;
 				}
 			}

@@ -65,12 +65,12 @@ public class STest_ButtonCtrl : MonoBehaviour
 					}
 					else if( col.gameObject.tag == "Button_BNext" )
 					{
-						bgmtrack = (bgmtrack + 1) % 6;
+						bgmtrack = (bgmtrack + 1) % 7;
 						charPBGM.SetText( bgmtrack.ToString("D2"), 1.00f, 1.00f, 1.00f );
 					}
 					else if( col.gameObject.tag == "Button_BPrev" )
 					{
-						bgmtrack = (bgmtrack + 5) % 6;
+						bgmtrack = (bgmtrack + 6) % 7;
 						charPBGM.SetText( bgmtrack.ToString("D2"), 1.00f, 1.00f, 1.00f );
 					}
 					else if( col.gameObject.tag == "Button_BPlay" )
