@@ -56,7 +56,7 @@ public class Game_FieldScrl : MonoBehaviour
 			bgan[bnum]=bgan[bnum]-1;
 		}
 		if(Game_TimePlus.gamem==1){//2P対戦
-			mainBGP[bnum].CRotBG(new Vector3(Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().ktx*0.01f,Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().kty*0.01f,0),new Vector3(((float)bnum*2.08f)-1.04f,-0.88f,0),new Vector3(((float)bnum*2.24f)-2.24f,-1.44f,0),new Vector3((float)bnum*2.24f,1.44f,0),bgan[bnum]);//背景用関数実行
+			mainBGP[bnum].CRotBG(new Vector3(Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().ktx*0.01f,Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().kty*0.01f,0),new Vector3((bnum*2.08f)-1.04f,-0.88f,0),new Vector3((bnum*2.24f)-2.24f,-1.44f,0),new Vector3(bnum*2.24f,1.44f,0),bgan[bnum]);//背景用関数実行
 		}else{//1P対戦
 			mainBGP[bnum].CRotBG(new Vector3(Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().ktx*0.01f,Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().kty*0.01f,0),new Vector3(0,-0.88f,0),new Vector3(-2.24f,-1.44f,0),new Vector3(2.24f,1.44f,0),bgan[bnum]);//背景用関数実行
 		}
@@ -66,7 +66,7 @@ public class Game_FieldScrl : MonoBehaviour
 			float leng=Mathf.Sqrt(Mathf.Pow(Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().ktx*0.01f-Game_KartBorn.ktOB[b].GetComponent<Game_KartCtrl>().ktx*0.01f,2)+Mathf.Pow(Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().kty*0.01f-Game_KartBorn.ktOB[b].GetComponent<Game_KartCtrl>().kty*0.01f,2));//表示位置の距離
 			float cx;
 			if(Game_TimePlus.gamem==1){//2P対戦
-				cx=Mathf.Cos(angl+((bgan[bnum]*Mathf.PI)/180))*(-leng)+((float)bnum*2.08f)-1.04f;//座標を角度から算出
+				cx=Mathf.Cos(angl+((bgan[bnum]*Mathf.PI)/180))*(-leng)+(bnum*2.08f)-1.04f;//座標を角度から算出
 			}else{//1P対戦
 				cx=Mathf.Cos(angl+((bgan[bnum]*Mathf.PI)/180))*(-leng);//座標を角度から算出
 			}
@@ -75,11 +75,11 @@ public class Game_FieldScrl : MonoBehaviour
 			Game_KartBorn.ktvOB[bnum,b].GetComponent<SpriteRenderer>().sortingOrder=Mathf.Min(Mathf.Max(10,Mathf.RoundToInt(72-(cy*25+30))),78);
 			if(Game_TimePlus.gamem==1){//2P対戦
 				if(Game_KartBorn.ktvOB[bnum,b].activeSelf){
-					if(cx<((float)bnum*2.4f)-2.32f||((float)bnum*2.4f)-0.08f<=cx||cy<-1.52f||1.52f<=cy){
+					if(cx<(bnum*2.4f)-2.32f||(bnum*2.4f)-0.08f<=cx||cy<-1.52f||1.52f<=cy){
 						Game_KartBorn.ktvOB[bnum,b].SetActive(false);//非表示
 					}
 				}else{
-					if(((float)bnum*2.4f)-2.32f<=cx&&cx<((float)bnum*2.4f)-0.08f&&-1.52f<=cy&&cy<1.52f){
+					if((bnum*2.4f)-2.32f<=cx&&cx<(bnum*2.4f)-0.08f&&-1.52f<=cy&&cy<1.52f){
 						Game_KartBorn.ktvOB[bnum,b].SetActive(true);//表示
 					}
 				}
@@ -151,7 +151,7 @@ public class Game_FieldScrl : MonoBehaviour
 			float leng=Mathf.Sqrt(Mathf.Pow(Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().ktx*0.01f-Game_ItemBorn.itOB[b].GetComponent<Game_ItemCtrl>().itx*0.01f,2)+Mathf.Pow(Game_KartBorn.ktOB[ckid].GetComponent<Game_KartCtrl>().kty*0.01f-Game_ItemBorn.itOB[b].GetComponent<Game_ItemCtrl>().ity*0.01f,2));//表示位置の距離
 			float cx;
 			if(Game_TimePlus.gamem==1){//2P対戦
-				cx=Mathf.Cos(angl+((bgan[bnum]*Mathf.PI)/180))*(-leng)+((float)bnum*2.08f)-1.04f;
+				cx=Mathf.Cos(angl+((bgan[bnum]*Mathf.PI)/180))*(-leng)+(bnum*2.08f)-1.04f;
 			}else{//1P対戦
 				cx=Mathf.Cos(angl+((bgan[bnum]*Mathf.PI)/180))*(-leng);
 			}
@@ -160,11 +160,11 @@ public class Game_FieldScrl : MonoBehaviour
 			Game_ItemBorn.itvOB[bnum,b].GetComponent<SpriteRenderer>().sortingOrder=Mathf.Min(Mathf.Max(10,Mathf.RoundToInt(72-(cy*25+30))),78);
 			if(Game_TimePlus.gamem==1){//2P対戦
 				if(Game_ItemBorn.itvOB[bnum,b].activeSelf){
-					if(cx<((float)bnum*2.4f)-2.32f||((float)bnum*2.4f)-0.08f<=cx||cy<-1.52f||1.52f<=cy){
+					if(cx<(bnum*2.4f)-2.32f||(bnum*2.4f)-0.08f<=cx||cy<-1.52f||1.52f<=cy){
 						Game_ItemBorn.itvOB[bnum,b].SetActive(false);
 					}
 				}else{
-					if(((float)bnum*2.4f)-2.32f<=cx&&cx<((float)bnum*2.4f)-0.08f&&-1.52f<=cy&&cy<1.52f){
+					if((bnum*2.4f)-2.32f<=cx&&cx<(bnum*2.4f)-0.08f&&-1.52f<=cy&&cy<1.52f){
 						Game_ItemBorn.itvOB[bnum,b].SetActive(true);
 					}
 				}

@@ -29,7 +29,7 @@ public class Game_GetButton : MonoBehaviour
 			for(int a=0;a<itc;a++){
 				itx=Input.touches[a].position.x;
 				ity=Input.touches[a].position.y;
-				tp=(Vector2)Camera.main.ScreenToWorldPoint(new Vector3(itx,ity,0));
+				tp=Camera.main.ScreenToWorldPoint(new Vector3(itx,ity,0));
 				col=Physics2D.OverlapPoint(tp,ckLM[0]);
 				if(col!=null){
 					itsbtnf[0,0]=true;
