@@ -206,7 +206,6 @@ public class Game_ItemCtrl : MonoBehaviour {
 
 	void OnTriggerStay2D( Collider2D col ){
 		int irk = 0;
-		float iCs = 0;
 		if( Game_TimePlus.gamef != 4 && !Game_TimePlus.pausef ){
 			if( itn == 8 ){
 				return;

@@ -7,9 +7,6 @@ public class StaffR_ButtonCtrl : MonoBehaviour
 	private int pbn;
 	private int pbc;
 
-	private int fldw;
-	private int fldh;
-
 	private int srt;
 	public static int srf;
 

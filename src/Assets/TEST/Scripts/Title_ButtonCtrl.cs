@@ -21,9 +21,6 @@ public class Title_ButtonCtrl : MonoBehaviour
 	private int pbn;
 	private int pbc;
 
-	private Vector2 tp;
-	private Collider2D col;
-
 	private SoundManager soundM;
 
 	// Use this for initialization
