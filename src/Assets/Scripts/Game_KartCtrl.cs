@@ -719,9 +719,9 @@ public class Game_KartCtrl : MonoBehaviour {
 		float its=0;	//吹き飛ばされる角度
 		if(Game_TimePlus.gamef!=4 && !Game_TimePlus.pausef){	//ゲームの進行が停止してなかったら
 			if(col.gameObject.tag=="Kart"){	//カートであれば
-				Game_KartCtrl i = col.gameObject.GetComponent<Game_KartCtrl>();
+				Game_KartCtrl iKCC = col.gameObject.GetComponent<Game_KartCtrl>();
 				//吹き飛ばされる角度を決めさせて押し戻す
-				its=Mathf.Atan2(i.kty-kty,i.ktx-ktx);
+				its=Mathf.Atan2(iKCC.kty-kty,iKCC.ktx-ktx);
 				ktx-=Mathf.Cos(its)*20;
 				kty-=Mathf.Sin(its)*20;
 				//ダメージを受けるかどうかの判定を行わせる
@@ -732,10 +732,10 @@ public class Game_KartCtrl : MonoBehaviour {
 				if(ktmini>0){	//自分がミニ化状態なら
 					iup--;
 				}
-				if(i.ktmtk>0){	//相手が★状態なら
+				if(iKCC.ktmtk>0){	//相手が★状態なら
 					iup--;
 				}
-				if(i.ktmini>0){	//相手がミニ化状態なら
+				if(iKCC.ktmini>0){	//相手がミニ化状態なら
 					iup++;
 				}
 				if(iup==0){	//互角なら
@@ -763,18 +763,18 @@ public class Game_KartCtrl : MonoBehaviour {
 			}
 			//アイテムなら当たり判定を行わせる
 			if(col.gameObject.tag=="Item"){
-				Game_ItemCtrl i = col.gameObject.GetComponent<Game_ItemCtrl>();
+				Game_ItemCtrl iIC = col.gameObject.GetComponent<Game_ItemCtrl>();
 				//ダメージ演出には当たらない
-				if(i.itn==8){
+				if(iIC.itn==8){
 					return;
 				}
 				//自分が出したアイテムには当たらない
-				if(5<=i.itn && i.itn<8 && Game_KartBorn.ktOB[(int)i.itac[0]]==gameObject){
+				if(5<=iIC.itn && iIC.itn<8 && Game_KartBorn.ktOB[(int)iIC.itac[0]]==gameObject){
 					return;
 				}
 				//★中でもダメージ中でもなければダメージを受ける
 				if(ktmtk==0 && ktdamg==0){
-					if(i.itn==3){
+					if(iIC.itn==3){
 						//ヒットの音
 						if(ktpn!=2){
 							soundM.sePlay(10,0.625f);
@@ -801,12 +801,12 @@ public class Game_KartCtrl : MonoBehaviour {
 					}
 				}
 				ipIB.ItemBorn(8,ktx,kty,0,0,0);
-				if(i.itn==4){	//トゲ甲羅は持ち主に当たった時だけ消す
-					if(i.itac[0]!=8 && Game_KartBorn.ktOB[(int)i.itac[0]]==gameObject){	//甲羅の持ち主が自分だったら
-						i.DestroyItem();	//削除待機状態に
+				if(iIC.itn==4){	//トゲ甲羅は持ち主に当たった時だけ消す
+					if(iIC.itac[0]!=8 && Game_KartBorn.ktOB[(int)iIC.itac[0]]==gameObject){	//甲羅の持ち主が自分だったら
+						iIC.DestroyItem();	//削除待機状態に
 					}
 				}else{
-					i.DestroyItem();	//削除待機状態に
+					iIC.DestroyItem();	//削除待機状態に
 				}
 			}
 		}

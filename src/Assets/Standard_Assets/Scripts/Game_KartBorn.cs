@@ -11,20 +11,20 @@ public class Game_KartBorn : MonoBehaviour {
 
 	public void KartBorn( int id ){
 		GameObject prefab = Resources.Load( "Prefabs/Kart" ) as GameObject;
-		GameObject item = Instantiate( prefab ) as GameObject;
-		item.transform.parent = gameObject.transform;
-		item.tag = "Kart";
-		ktOB[id] = item;
+		GameObject kart = Instantiate( prefab ) as GameObject;
+		kart.transform.parent = gameObject.transform;
+		kart.tag = "Kart";
+		ktOB[id] = kart;
 
 		prefab = Resources.Load( "Prefabs/KartD" ) as GameObject;
-		item = Instantiate( prefab ) as GameObject;
-		item.transform.parent = gameObject.transform;
-		ktvOB[0, id] = item;
+		kart = Instantiate( prefab ) as GameObject;
+		kart.transform.parent = gameObject.transform;
+		ktvOB[0, id] = kart;
 
 		if( Game_TimePlus.gamem == 1 ){
-			item = Instantiate( prefab ) as GameObject;
-			item.transform.parent = gameObject.transform;
-			ktvOB[1, id] = item;
+			kart = Instantiate( prefab ) as GameObject;
+			kart.transform.parent = gameObject.transform;
+			ktvOB[1, id] = kart;
 		}
 
 		ktOB [id].GetComponent<Game_KartCtrl> ().KBorn (id);
