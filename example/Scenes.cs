@@ -83,8 +83,8 @@ public static class Scenes
 		{
 			GameObject s = Make("SoundManager", 0f, 0f);
 			SoundManager sm = s.AddComponent<SoundManager>();
-			for (int i = 0; i < 6; i++) sm.bgmtrack[i] = new AudioClip("bgm_" + i, 60f);
-			for (int i = 0; i < 17; i++) sm.setrack[i] = new AudioClip("se_" + i, 0.5f);
+			for (int i = 0; i < sm.bgmtrack.Length; i++) sm.bgmtrack[i] = new AudioClip("bgm_" + i, 60f);
+			for (int i = 0; i < sm.setrack.Length; i++) sm.setrack[i] = new AudioClip("se_" + i, 0.5f);
 			sm.bgmSource[0] = s.AddComponent<AudioSource>();
 			sm.bgmSource[1] = s.AddComponent<AudioSource>();
 			sm.seSource = s.AddComponent<AudioSource>();
@@ -167,7 +167,7 @@ public static class Scenes
 			Game_GetButton gb = g.AddComponent<Game_GetButton>();
 			gb.ckLM = new LayerMask[8];
 			string[] tb = { "Up", "Down", "Left", "Right", "Accel", "Brake", "Item", "Pause" };
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < tb.Length; i++)
 			{
 				GameObject b = Button("Button_" + tb[i], -2.1f + i * 0.6f, -1.45f);
 				b.layer = 8 + i;
